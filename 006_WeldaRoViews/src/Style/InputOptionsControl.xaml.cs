@@ -196,7 +196,7 @@ namespace WeldaRo.Views.Style
                 }
 
                 PropertyChanged(this, new PropertyChangedEventArgs("ChainingPoint"));
-                Globals.Palette.InvokeInputChanged(this, "DropPoint");
+                Globals.Palette.InvokeInputChanged(this, "ChainingPoint");
 
             }
         }//end ChainingPointInt
@@ -221,6 +221,14 @@ namespace WeldaRo.Views.Style
             Corners = TopLeft | TopRight | BottomLeft | BottomRight,
             TopAndBottom = TopLeft | TopCenter | TopRight | BottomLeft | BottomCenter | BottomRight,
         }//end enum InputMode
+
+        /// <summary>
+        /// Settings keys of the inputs.
+        /// </summary>
+        public enum InputOptionControlType
+        {
+            Input_Catalogue,
+        }//end enum InputOptionControlType
 
     }//end class InputOptionsControl
 

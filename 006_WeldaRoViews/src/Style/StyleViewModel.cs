@@ -9,7 +9,7 @@ namespace WeldaRo.Views.Style
     /// Settings keys are "Style_&lt;Key&gt;_&lt;suffix&gt;", so instances with different Keys keep
     /// separate values.
     /// </summary>
-    public class StyleViewModel: INotifyPropertyChanged, Settings.ISerializableSettings
+    public class StyleViewModel: INotifyPropertyChanged, WeldaRo.Settings.ISerializableSettings
     {
         /// <summary>
         /// With the default Key, the keys read like "Style_Style_Layer".
@@ -34,7 +34,7 @@ namespace WeldaRo.Views.Style
             Globals.Palette.InvokeInputChanged(this, prop);
         }
 
-        public void LoadSettings(Settings.UISettings settings)
+        public void LoadSettings(WeldaRo.Settings.UISettings settings)
         {
             // Each suffix must be the exact name of a property, because it is looked up by
             // reflection. If a property is renamed without updating this list, prop becomes null.
@@ -67,7 +67,7 @@ namespace WeldaRo.Views.Style
         }//end LoadSettings
 
 
-        public void SaveSettings(Settings.UISettings settings)
+        public void SaveSettings(WeldaRo.Settings.UISettings settings)
         {
             settings["Style_" + Key + "_Layer"].Value = Layer.ToString();
             settings["Style_" + Key + "_Color"].Value = Color.ToString();
