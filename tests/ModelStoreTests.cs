@@ -29,6 +29,11 @@ public class ModelStoreTests
 
             reopened.Clear();
             Assert.False(reopened.Exists("https://host/a b?c"));
+
+            var withoutFolder = new FileStore();
+            withoutFolder.Store("key", Encoding.UTF8.GetBytes("dropped"));
+            Assert.False(withoutFolder.Exists("key"));
+            Assert.Throws<KeyNotFoundException>(() => withoutFolder.Load("key"));
         }
         finally
         {
