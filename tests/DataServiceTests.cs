@@ -25,7 +25,7 @@ public class DataServiceTests
     [Fact]
     public void ConfigurationSerializesPartParamsAndTransform()
     {
-        var part = new Part("M-100", "en-GB", new Transform(new Point3D(0, 0, 90), new Point3D(1.5, 2, 3)));
+        var part = new Part("M-100", "en-GB", new Transform(new Point3D { Z = 90 }, new Point3D { X = 1.5, Y = 2, Z = 3 }));
         part.AddParam(new Param("width", "300"));
         part.AddParam(new Param("height", "200"));
 

@@ -17,13 +17,6 @@ namespace DataService.Commands.Common.Soap.Configuration
         [XmlAttribute("z", Namespace = "")]
         public double Z { get; set; }
 
-        public Point3D(double x, double y, double z)
-        {
-            X = x;
-            Y = y;
-            Z = z;
-        }
-
         public Point3D()
         {
         }
