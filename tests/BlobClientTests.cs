@@ -37,7 +37,7 @@ public sealed class BlobServices : IDisposable
         TokenUri = $"http://127.0.0.1:{tokenPort}/";
     }
 
-    private static int FreePort()
+    public static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -64,14 +63,7 @@ public class DataServiceTests
         Assert.Equal("mm", (string)setting.Attribute("value"));
     }
 
-    private static string FreePrefix()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return $"http://127.0.0.1:{port}/";
-    }
+    private static string FreePrefix() => $"http://127.0.0.1:{BlobServices.FreePort()}/";
 
     [Fact]
     public async Task GetPlainFetchesOnceThenAnswersFromTheCache()
