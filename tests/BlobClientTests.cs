@@ -31,7 +31,7 @@ public sealed class BlobServices : IDisposable
 
         int blobPort = FreePort(), tokenPort = FreePort();
         azurite = Start(Path.Combine(root, "stubs", "node_modules", ".bin", "azurite-blob"),
-            $"--blobHost 127.0.0.1 --blobPort {blobPort} --location \"{dataDir}\" --skipApiVersionCheck --silent", blobPort);
+            $"--blobHost 127.0.0.1 --blobPort {blobPort} --location \"{dataDir}\" --skipApiVersionCheck --silent --disableTelemetry", blobPort);
         string storage = $"DefaultEndpointsProtocol=http;AccountName=devstoreaccount1;AccountKey={AccountKey};BlobEndpoint=http://127.0.0.1:{blobPort}/devstoreaccount1;";
         tokenService = Start("mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TokenService.exe")}\" {tokenPort} {Secret} \"{storage}\"", tokenPort);
         TokenUri = $"http://127.0.0.1:{tokenPort}/";
