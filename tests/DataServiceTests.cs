@@ -4,6 +4,7 @@ using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using System.Xml.Serialization;
 using DataService.Commands.Common.Soap;
 using DataService.Commands.Common.Soap.Configuration;
 using DataService.Commands.Common.Soap.Create;
@@ -16,9 +17,10 @@ public class DataServiceTests
     private static XElement Content<T>(Start<T> start)
     {
         Assert.StartsWith("<![CDATA[", start.XmlContent);
-        Assert.EndsWith("]]>", start.XmlContent);
-        string xml = start.XmlContent.Substring(9, start.XmlContent.Length - 12);
-        return XElement.Parse(xml);
+        var envelope = new StringWriter();
+        new XmlSerializer(typeof(Start<T>)).Serialize(envelope, start);
+        var content = Assert.IsType<XCData>(XElement.Parse(envelope.ToString()).Elements().Single().FirstNode);
+        return XElement.Parse(content.Value);
     }
 
     [Fact]

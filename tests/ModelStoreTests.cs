@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 using ModelStore;
 using Xunit;
@@ -26,6 +27,10 @@ public class ModelStoreTests
             Assert.Equal("model data", Read(reopened.Load("https://host/a b?c")));
             Assert.Single(Directory.GetFiles(dir));
             Assert.Throws<KeyNotFoundException>(() => reopened.Load("other"));
+
+            var body = new GZipStream(new MemoryStream(), CompressionMode.Decompress);
+            Assert.Throws<NotSupportedException>(() => reopened.Store("https://host/a b?c", body));
+            Assert.False(reopened.Exists("https://host/a b?c"));
 
             reopened.Clear();
             Assert.False(reopened.Exists("https://host/a b?c"));

@@ -45,7 +45,8 @@ namespace CsvData
             // header.
             lines = lines.Skip(skip).ToArray();
 
-            header = new List<string>(lines[0].Split(delimiter));
+            // An empty file, or one with no line past the skipped ones, gives no header and no rows.
+            header = new List<string>(lines.Length > 0 ? lines[0].Split(delimiter) : new string[0]);
 
             lines = lines.Skip(1).ToArray();
 

@@ -208,19 +208,18 @@ namespace WeldaRo.Localization
                 throw new InvalidPatternOfTranslationFile(filePath, "no cultures element specified");
             }
 
-            // A code already claimed by an earlier file is rejected. The same code listed twice in
-            // one file is rejected too, because its first occurrence is added before the second is
-            // checked.
+            // A code already claimed by an earlier file is rejected, and so is the same code listed
+            // twice in one file. All codes are checked before any is added, so a rejected file
+            // lists none.
             foreach (string culture in cultures.Culture)
             {
-                if (CultureExists(culture))
+                if (CultureExists(culture) || cultures.Culture.IndexOf(culture) != cultures.Culture.LastIndexOf(culture))
                 {
                     throw new InvalidPatternOfTranslationFile(filePath, "language has multiple translations");
                 }
-
-                availableTranslations.Add(culture);
-
             }
+
+            cultures.Culture.ForEach(availableTranslations.Add);
         }
 
         public void StoreTemplate(string path)
@@ -257,8 +256,7 @@ namespace WeldaRo.Localization
             }
             catch (Exception exception)
             {
-                // Failures are only written to the console and not rethrown, so the caller cannot
-                // tell whether the template was saved.
+                // Failures are written to the console and passed on to the caller.
                 string identifier = "Localizatization save";
                 string bannerLine = "=================== " + identifier + " ===================";
                 Console.WriteLine(bannerLine);
@@ -272,6 +270,7 @@ namespace WeldaRo.Localization
                     Console.WriteLine($"\tMessage: {exception.InnerException.Message}");
                 }
                 Console.WriteLine(new string('=', bannerLine.Length));
+                throw;
             }
         }
 

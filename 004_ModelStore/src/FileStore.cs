@@ -9,7 +9,7 @@ namespace ModelStore {
     /// <summary>
     /// Keeps each key as a zip archive in StorageDirectory, named by the lowercase hex SHA-256 of
     /// the key's UTF-8 bytes. While the directory is null, Store does nothing and Exists returns
-    /// false.
+    /// false. A failed Store throws and leaves no archive for the key.
     /// </summary>
     public class FileStore : IStorage {
         
@@ -118,6 +118,11 @@ namespace ModelStore {
                 }
 
                 Console.WriteLine(new String('=', hLine.Length));
+
+                // A partly written archive would load as cut-off data, so it is removed and the
+                // caller learns that nothing was stored.
+                File.Delete(filePath);
+                throw;
             }
         }
 

@@ -96,7 +96,7 @@ namespace Ixlavio.Global.BlobSASClient
         {
             return await Task.Run(async () =>
             {
-                StringContent queryString = new StringContent(JsonConvert.SerializeObject(new TokenRequest
+                StringContent queryString = new StringContent(System.Text.Json.JsonSerializer.Serialize(new TokenRequest
                 {
                     BlobContainerName = blobContainerName,
                     BlobName = blobName,
@@ -128,8 +128,9 @@ namespace Ixlavio.Global.BlobSASClient
                 rk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
             }
             // ExecuteKey opens the key for reading only.
-            var k = rk.OpenSubKey("SOFTWARE\\Microsoft\\Cryptography", RegistryRights.ExecuteKey);
-            return (string)k.GetValue("MachineGuid");
+            using (rk)
+            using (var k = rk.OpenSubKey("SOFTWARE\\Microsoft\\Cryptography", RegistryRights.ExecuteKey))
+                return (string)k.GetValue("MachineGuid");
         }
 
     }

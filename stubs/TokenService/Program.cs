@@ -60,8 +60,8 @@ namespace TokenService
                 request = JObject.Parse(reader.ReadToEnd());
             }
 
-            // The client writes its C# property names, so the fields are read without regard to case.
-            string Field(string name) => (string)request.GetValue(name, StringComparison.OrdinalIgnoreCase);
+            // The fields are read under the exact names that TokenRequest declares.
+            string Field(string name) => (string)request[name];
 
             if (Field("sharedSecret") != sharedSecret)
             {

@@ -123,6 +123,7 @@ namespace WeldaRo.Views.Style
                 // Ends as the highest allowed position, which is the fallback when the current
                 // point is no longer allowed.
                 int newDefault = 0;
+                dropPointInputMode = value;
                 validDropPointInputs.Clear();
 
                 for (int i = 1; i <= 9; ++i)

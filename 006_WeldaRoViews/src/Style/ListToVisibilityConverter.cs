@@ -60,9 +60,9 @@ namespace WeldaRo.Views.Style
 		/// <returns>Value of Visibility enumeration.</returns>
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // The value is read through dynamic, so any object with a Count member works; null or
-            // a value without Count throws at run time rather than yielding a visibility.
-            return ((dynamic)value).Count == 0 ? Empty : NonEmpty;
+            // The value is read through dynamic, so any object with a Count member works; a null
+            // collection counts as empty, and a value without Count throws at run time.
+            return value == null || ((dynamic)value).Count == 0 ? Empty : NonEmpty;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace DataService.Commands.Common.Soap
@@ -14,8 +15,19 @@ namespace DataService.Commands.Common.Soap
         Namespace = "http://cadclick.com/ccCatalog/WebServices")]
     public class Start<Payload>
     {
-        [XmlElement("xmlContent", Namespace = "http://cadclick.com/ccCatalog/WebServices")]
+        [XmlIgnore]
         public string XmlContent { get; set; }
+
+        /// <summary>
+        /// Writes XmlContent as the CDATA section it holds, so the envelope does not escape its
+        /// markers as text.
+        /// </summary>
+        [XmlElement("xmlContent", Namespace = "http://cadclick.com/ccCatalog/WebServices")]
+        public XmlCDataSection XmlContentSection
+        {
+            get => XmlContent == null ? null : new XmlDocument().CreateCDataSection(XmlContent.Substring(9, XmlContent.Length - 12));
+            set => XmlContent = "<![CDATA[" + value.Value + "]]>";
+        }
 
         public Start(Payload payload)
         {
